@@ -67,7 +67,8 @@ public static class Host
         return Screen();
     }
 
-    // a menu's button: the public GameManager method that the scene's button calls, in one frame
+    // a menu's button: the public GameManager method that the scene's button calls, then the frame that it acts in
+    // and the one drawn after it (a scene asked for loads at the end of the first and starts in the second)
     static bool Click(string button)
     {
         GameManager manager = GameManager.Instance;
@@ -86,10 +87,8 @@ public static class Host
         Input.held = new HashSet<string>();
         Input.axes = new Dictionary<string, float>();
         click();
-        if (!Application.quitRequested)
-        {
-            Engine.Step();
-        }
+        Engine.Step();
+        Engine.Step();
         return true;
     }
 

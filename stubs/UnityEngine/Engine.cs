@@ -31,11 +31,7 @@ namespace UnityEngine
         // a prefab: built by the scene's code, kept outside the scene until Instantiate copies it
         public static void Prefab(GameObject root)
         {
-            foreach (GameObject go in Tree(root))
-            {
-                go.asset = true;
-                objects.Remove(go);
-            }
+            objects.RemoveAll(Tree(root).Contains);
         }
 
         // one frame: physics, Start, Update, coroutines, due destroys, then a scene load that was asked for
@@ -75,15 +71,11 @@ namespace UnityEngine
                 destroys.Remove(due);
                 Remove(due.target);
             }
-            if (pendingScene != null)
-            {
-                Load();
-            }
             Input.before = new HashSet<string>(Input.held);
-        }
-
-        static void Load()
-        {
+            if (pendingScene == null)
+            {
+                return;
+            }
             foreach (GameObject root in objects.Where(go => go.transform.parent == null && !go.kept).ToList())
             {
                 Remove(root);
@@ -104,7 +96,7 @@ namespace UnityEngine
 
         internal static void Wake(GameObject go)
         {
-            if (loading || go.asset || !go.activeInHierarchy)
+            if (loading || !go.activeInHierarchy)
             {
                 return;
             }

@@ -27,7 +27,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         internal List<Component> components = new List<Component>();
-        internal bool active = true, asset, kept;
+        internal bool active = true, kept;
 
         public GameObject(string name)
         {
@@ -141,9 +141,6 @@ namespace UnityEngine
     {
         internal float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 }

@@ -9,12 +9,7 @@ namespace UnityEngine
     {
         public float x, y, z;
 
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
+        public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
         internal Vector3(N.Vector3 v) : this(v.X, v.Y, v.Z) { }
         internal N.Vector3 n => new N.Vector3(x, y, z);
@@ -38,13 +33,7 @@ namespace UnityEngine
     {
         public float x, y, z, w;
 
-        internal Quaternion(N.Quaternion q)
-        {
-            x = q.X;
-            y = q.Y;
-            z = q.Z;
-            w = q.W;
-        }
+        internal Quaternion(N.Quaternion q) => (x, y, z, w) = (q.X, q.Y, q.Z, q.W);
 
         internal N.Quaternion n => new N.Quaternion(x, y, z, w);
         internal Quaternion inverse => new Quaternion(N.Quaternion.Inverse(n));
@@ -110,11 +99,7 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
 
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction.normalized;
-        }
+        public Ray(Vector3 origin, Vector3 direction) => (this.origin, this.direction) = (origin, direction.normalized);
     }
 
     public struct RaycastHit
@@ -135,13 +120,7 @@ namespace UnityEngine
     {
         public float r, g, b, a;
 
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
+        public Color(float r, float g, float b, float a) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
 
         public static Color red => new Color(1, 0, 0, 1);
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
@@ -151,13 +130,7 @@ namespace UnityEngine
     {
         public byte r, g, b, a;
 
-        public Color32(byte r, byte g, byte b, byte a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
+        public Color32(byte r, byte g, byte b, byte a) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
 
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
     }
