@@ -154,6 +154,8 @@ public class GameManager : MonoBehaviour
     }
     public void RestartGame()
     {
+        Instance = null;
+        Destroy(gameObject);
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         Time.timeScale = 1;
     }
