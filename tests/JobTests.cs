@@ -11,6 +11,8 @@ public class JobTests
     static GameManager manager => GameManager.Instance;
     static Spawner spawner => manager.spawner.GetComponent<Spawner>();
     static GameObject player => GameObject.FindWithTag("Player");
+    static CharacterMovementScript movement => player.GetComponent<CharacterMovementScript>();
+    static PlayerCamera playerCamera => player.GetComponentInChildren<PlayerCamera>();
     static GameObject[] enemies => GameObject.FindGameObjectsWithTag("Enemy");
     static GameObject[] ammoBoxes => GameObject.FindGameObjectsWithTag("AmmoBox");
     static string counter => MainScene.bulletCounter.text;
@@ -130,7 +132,6 @@ public class JobTests
         Vector3 start = enemy.position;
         Host.Line("1");
         Assert.Equal(5, Vector3.Distance(start, enemy.position), 0);
-        CharacterMovementScript movement = player.GetComponent<CharacterMovementScript>();
         Host.Line("3.5");
         Assert.Equal(80, movement.Health);
         Host.Line("2");
@@ -176,13 +177,13 @@ public class JobTests
         Host.Line("click PlayGame");
         Host.Line("2.5 Vertical=1");
         Assert.NotEmpty(enemies);
-        player.GetComponentInChildren<PlayerCamera>().totalAmmoCount = 12;
-        player.GetComponent<CharacterMovementScript>().TakeDamage(100);
+        playerCamera.totalAmmoCount = 12;
+        movement.TakeDamage(100);
         Host.Line("0.02");
         Assert.Equal("Lives: 2", manager.livesText.text);
         Near(manager.spawnPoint.position, player.transform.position);
-        Assert.Equal(100, player.GetComponent<CharacterMovementScript>().Health);
-        Assert.Equal(300, player.GetComponentInChildren<PlayerCamera>().totalAmmoCount);
+        Assert.Equal(100, movement.Health);
+        Assert.Equal(300, playerCamera.totalAmmoCount);
         Assert.Empty(enemies);
     }
 
@@ -192,7 +193,7 @@ public class JobTests
         Host.Line("click PlayGame");
         manager.playerLives = 1;
         manager.score = 100;
-        player.GetComponent<CharacterMovementScript>().TakeDamage(100);
+        movement.TakeDamage(100);
         Assert.True(manager.endGame.activeSelf);
         Assert.Equal("Try again, you will succeed. Your final score was: 80", manager.endText.text);
         Assert.False(manager.spawner.activeSelf);
@@ -240,7 +241,7 @@ public class JobTests
     {
         Host.Line("click PlayGame");
         manager.playerLives = 1;
-        player.GetComponent<CharacterMovementScript>().TakeDamage(100);
+        movement.TakeDamage(100);
         Host.Line("click RestartGame");
         Host.Line("0.02");
         Assert.True(manager.mainMenu.activeSelf);
@@ -292,7 +293,7 @@ public class JobTests
     public void NoShotWhenEmptyOrTooSoonAndReloadBoundByTheTotal()
     {
         Host.Line("click PlayGame");
-        player.GetComponentInChildren<PlayerCamera>().totalAmmoCount = 10;
+        playerCamera.totalAmmoCount = 10;
         Host.Line("0.02 Fire2 Reload");
         Assert.Equal("10/30", counter);
         Host.Line("0.08 Fire2 Fire1");
