@@ -1,6 +1,7 @@
 // Play: the host's part that Unity plays, for the console and the tests: it loads the scene "Main", turns input
 // lines into held buttons, axes and frames, clicks the menus' buttons, and tells in one line what the screen shows.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -36,7 +37,7 @@ public static class Host
         {
             return Screen();
         }
-        if (words.Length == 0 || !float.TryParse(words[0], out float seconds))
+        if (words.Length == 0 || !float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
         {
             return "can't read: " + line;
         }
@@ -45,7 +46,7 @@ public static class Host
         foreach (string word in words.Skip(1))
         {
             string[] axis = word.Split('=');
-            if (axis.Length == 2 && axisNames.Contains(axis[0]) && float.TryParse(axis[1], out float value))
+            if (axis.Length == 2 && axisNames.Contains(axis[0]) && float.TryParse(axis[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
             {
                 axes[axis[0]] = value;
             }

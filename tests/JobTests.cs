@@ -1,5 +1,6 @@
 // One test a job of shared/JOBS.md, then the rules that they rest on: each loads the scene "Main" as Play does
 // and plays it through Play's own input lines and buttons.
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -92,6 +93,7 @@ public class JobTests
     [Fact]
     public void ShootAndReload()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         PlayWithEnemiesAhead();
         Host.Line("2.2 Fire2");
         Enemy enemy = enemies.Single().GetComponent<Enemy>();
@@ -132,6 +134,7 @@ public class JobTests
         Vector3 start = enemy.position;
         Host.Line("1");
         Assert.Equal(5, Vector3.Distance(start, enemy.position), 0);
+        Assert.True(enemy.GetComponent<Enemy>().anim.GetBool("Running"));
         Host.Line("3.5");
         Assert.Equal(80, movement.Health);
         Host.Line("2");
@@ -218,6 +221,8 @@ public class JobTests
     [Fact]
     public void PauseAndResume()
     {
+        Host.Line("0.02 Escape");
+        Assert.Equal(0, Time.timeScale);
         Host.Line("click PlayGame");
         Host.Line("0.02 Escape");
         Assert.True(manager.pauseMenu.activeSelf);

@@ -79,7 +79,7 @@ public class GameManager : MonoBehaviour
     }
     void CheckPause()
     {
-        if(Input.GetKeyDown(KeyCode.Escape) && !isGameOver)
+        if(Input.GetKeyDown(KeyCode.Escape) && !isGameOver && !mainMenu.activeSelf)
         {
             if (Time.timeScale == 1f)
             {
@@ -183,6 +183,7 @@ public class GameManager : MonoBehaviour
     {
         //fix playercharacter
         player.transform.position = spawnPoint.position;
+        Physics.SyncTransforms();
         player.GetComponent<CharacterMovementScript>().Health = 100;
         player.GetComponentInChildren<PlayerCamera>().totalAmmoCount = 300;
 

@@ -10,6 +10,7 @@ namespace UnityEngine
         internal Dictionary<string, bool> parameters = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters[name];
         public void SetTrigger(string name) => parameters[name] = true;
     }
 

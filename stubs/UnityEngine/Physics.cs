@@ -78,6 +78,9 @@ namespace UnityEngine
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation) =>
             Colliders(DefaultRaycastLayers).Where(c => c.bounds.Intersects(new Bounds { center = center, extents = halfExtents })).ToArray();
 
+        // the stand-in's colliders read their transforms directly: nothing to apply
+        public static void SyncTransforms() { }
+
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
             Colliders(layerMask).Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
 

@@ -26,7 +26,7 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.n - b.n);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.n * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.n / d);
-        public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
+        public override string ToString() => FormattableString.Invariant($"({x:F1}, {y:F1}, {z:F1})");
     }
 
     public struct Quaternion

@@ -63,7 +63,7 @@ public class Enemy : MonoBehaviour
 
         agent.speed = walker ? walkSpeed : runSpeed;
         anim.SetBool("Walking", agent.velocity.magnitude > 0.1f);
-        anim.SetBool("Running", agent.velocity.magnitude > runSpeed);
+        anim.SetBool("Running", agent.velocity.magnitude > walkSpeed);
 
         if (Vector3.Distance(transform.position, target.transform.position) > attackRange)
         {
