@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour
     public GameObject spawner;
     public Transform spawnPoint;
 
-    [HeaderAttribute("UI Elements")]
+    [Header("UI Elements")]
     public GameObject mainMenu;
     public GameObject pauseMenu;
     public GameObject gameUI;

@@ -13,12 +13,12 @@ public class CharacterMovementScript : MonoBehaviour
     private Vector3 movement;
     private float verticalVelocity;
 
-    [HeaderAttribute("Player Checks")]
+    [Header("Player Checks")]
     [HideInInspector] public bool isMoving;
     [HideInInspector] public bool isSprinting;
     bool isGrounded;
 
-    [HeaderAttribute("References")]
+    [Header("References")]
     CharacterController characterController;
     GameObject PlayerBody;
     Animator animator;

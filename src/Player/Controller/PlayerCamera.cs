@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class PlayerCamera : MonoBehaviour
 {
-    [HeaderAttribute("Fov Options")]
+    [Header("Fov Options")]
     public float aimFov = 40;
     public float tpsFov = 60;
 
@@ -29,14 +29,14 @@ public class PlayerCamera : MonoBehaviour
     float colliderXYOffset = -0.1f;
     float hitDistance;
 
-    [HeaderAttribute("References")]
+    [Header("References")]
     CharacterMovementScript characterMovementScript;
     Transform playerTransform;
     GameObject playerBody;
     Camera cam;
 
     //Shooting
-    [HeaderAttribute("Shooting")]
+    [Header("Shooting")]
     public GameObject weapon;
     public GameObject weaponPosition;
     public int magazineSize = 30;
@@ -52,7 +52,7 @@ public class PlayerCamera : MonoBehaviour
 
     float currentShootingRate;
     
-    [HeaderAttribute("UI")]
+    [Header("UI")]
     public GameObject crossHair;
     public TextMeshProUGUI bulletCounter;
     [HideInInspector] public bool Stop;
