@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, then the rules that they rest on: each loads the scene "Main" as Play does
+// One test for each thing the game does, then the rules that they rest on: each loads the scene "Main" as Play does
 // and plays it through Play's own input lines and buttons.
 using System.Globalization;
 using System.Linq;
